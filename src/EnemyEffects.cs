@@ -21,13 +21,11 @@ public class EnemyEffects : MonoBehaviour
 
 
     /// <summary>
-    /// Sets and then clears the trigger in the same call, so it only fires if the animator consumes
-    /// it before this frame's reset takes effect.
+    /// Sets the trigger; the animator clears it when it plays the hurt state.
     /// </summary>
     public void Hurt()
     {
         anim.SetTrigger("Hurt");
-        anim.ResetTrigger("Hurt");
         
     }
 }

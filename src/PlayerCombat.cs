@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Directional melee from WASD with air recoil; damages objects tagged Enemy through Health.
+/// Directional melee from WASD with air recoil; damages objects tagged Enemy through EnemyHealth or
+/// Health.
 /// </summary>
 public class PlayerCombat : MonoBehaviour
 {
@@ -62,15 +63,15 @@ public class PlayerCombat : MonoBehaviour
         }
         if (!PC.IsGrounded())
         {
-            // Airborne diagonals override the single-key choice; both down and up diagonals end up
-            // aiming down.
+            // Airborne diagonals override the single-key choice: down diagonals aim down and up
+            // diagonals aim up.
             if(Input.GetKey(KeyCode.S) && Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.A) && Input.GetKey(KeyCode.S))
             {
                 Dir = new Vector2(0, -MeleeRange);
             }
             if (Input.GetKey(KeyCode.W) && Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.A) && Input.GetKey(KeyCode.W))
             {
-                Dir = new Vector2(0, -MeleeRange);
+                Dir = new Vector2(0, MeleeRange);
             }
         }
         
@@ -128,9 +129,12 @@ public class PlayerCombat : MonoBehaviour
                     if (col.gameObject.tag == "Enemy")
                     {
                         Debug.Log("Hit " + col.name);
-                        // Every Enemy-tagged collider needs a Health component; EnemyHealth is a
-                        // separate class and is not found here.
-                        col.GetComponent<Health>().TakeDamage(MeleeDMG);
+                        // Every Enemy-tagged collider needs an EnemyHealth or a Health component;
+                        // EnemyHealth is given the direction toward the player, which it negates.
+                        if (col.GetComponent<EnemyHealth>() != null)
+                            col.GetComponent<EnemyHealth>().TakeDamage(MeleeDMG, (transform.position - col.transform.position).normalized);
+                        else
+                            col.GetComponent<Health>().TakeDamage(MeleeDMG);
                     }
                 }
             }

@@ -137,10 +137,16 @@ public class PlayerController : MonoBehaviour
         //if the player is pressing either left or right
         //flips the char model towards direction of input
         if (horizontalInput > 0)
+        {
             effects.Flip(true);
+            SR.flipX = true;
+        }
 
         if (horizontalInput < 0)
+        {
             effects.Flip(false);
+            SR.flipX = false;
+        }
     }
 
     private void directionalMovement()

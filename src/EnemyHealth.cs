@@ -20,6 +20,7 @@ public class EnemyHealth : MonoBehaviour
     EnemyEffects en_effects;
     Enemy_base EB;
     Rigidbody2D rb;
+    float olddrag;
     // Start is called before the first frame update
     void Start()
     {
@@ -30,6 +31,7 @@ public class EnemyHealth : MonoBehaviour
         en_effects = GetComponentInChildren<EnemyEffects>();
         EB = GetComponent<Enemy_base>();
         rb = GetComponent<Rigidbody2D>();
+        olddrag = rb.drag;
     }
 
     // Update is called once per frame
@@ -54,9 +56,9 @@ public class EnemyHealth : MonoBehaviour
             }
             else
             {
-                // Checked before subtracting, so the hit that brings health to 1 or below still
-                // leaves the enemy alive until the next one.
-                if(currenthealth <= 1)
+                // Checked before subtracting, so the hit that brings health to 1 still leaves the
+                // enemy alive until the next one; a hit at least as large as the health left kills.
+                if(currenthealth <= 1 || currenthealth <= Damage)
                 {
                     Die();
                     return;
@@ -84,20 +86,17 @@ public class EnemyHealth : MonoBehaviour
         // Zeroing velocity first makes knockback depend only on HitKnockback rather than on the
         // charge speed.
         rb.velocity = Vector2.zero;
-        float olddrag = rb.drag;
 
         // skipcooldown true leaves canmove false inside StopCharging; this coroutine restores it
         // after HitPauseTime.
         EB.StartCoroutine("StopCharging", true);
 
-        // Drag 2 bleeds off the knockback; the previous drag is restored afterwards.
+        // Drag 2 bleeds off the knockback; the drag the enemy started with is restored afterwards.
         rb.drag = 2;
         rb.AddForce(-dir * HitKnockback);
 
         Debug.Log("Test");
 
-        // A second hit within HitPauseTime starts another Hurt, which records drag 2 as the old
-        // drag and restores that.
         yield return new WaitForSeconds(HitPauseTime);
 
         EB.canmove = true;

@@ -148,18 +148,23 @@ public class Enemy_base : MonoBehaviour
             }
             else
             {
-                // A miss changes nothing, so spottedplayer stays true once the ray hits empty
-                // space beyond the player.
                 spottedplayer = false;
             }
+        }
+        else
+        {
+            // A ray that hits nothing loses sight of the player too.
+            spottedplayer = false;
         }
     }
 
     void Charge()
     {
         charging = true;
-        // The charge clock drives both the time limit and the speed curve.
-        _c_timer = _c_timer + Time.deltaTime;
+        // The charge clock drives both the time limit and the speed curve, and runs only while the
+        // enemy can move.
+        if (canmove)
+            _c_timer = _c_timer + Time.deltaTime;
 
         // Running off an edge also ends a charge; since charging is cleared only inside
         // StopCharging, this can start several StopCharging coroutines.
@@ -192,7 +197,9 @@ public class Enemy_base : MonoBehaviour
     /// </summary>
     private IEnumerator StopCharging(bool skipcooldown)
     {
-        
+        // Restarts the charge clock, so a player still in sight is charged again after the
+        // cooldown instead of stopping the charge every frame.
+        _c_timer = 0;
         canmove = false;
         charging = false;
 

@@ -1,14 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// Survives scene loads, so a copy placed in the level is kept on each reload alongside the new
-/// one.
+/// Survives scene loads; the copy placed in the reloaded level removes itself, so one is kept.
 /// </summary>
 public class G_Manager : MonoBehaviour
 {
     // Start is called before the first frame update
     void Start()
     {
+        if (FindObjectsOfType<G_Manager>().Length > 1)
+        {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(gameObject);
     }
 

@@ -40,10 +40,10 @@ public class Health : MonoBehaviour
             }
             else
             {
-                // The death check runs before subtracting: at 1 or less the hit kills without
-                // reducing, so with 5 health and 1 damage it takes five hits to reach 1 and a
-                // sixth to die.
-                if (currenthealth <= 1)
+                // The death check runs before subtracting: at 1 or less, or with damage at least the
+                // health left, the hit kills without reducing, so with 5 health and 1 damage it
+                // takes four hits to reach 1 and a fifth to die.
+                if (currenthealth <= 1 || currenthealth <= Damage)
                 {
                     Die();
                     return;

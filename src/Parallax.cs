@@ -67,7 +67,7 @@ public class Parallax : MonoBehaviour
             GameObject FirstChild = childs[1].gameObject;
             GameObject LastChild = childs[childs.Length - 1].gameObject;
 
-            float halfObjectWidth = LastChild.GetComponent<SpriteRenderer>().bounds.extents.x - choke;
+            float halfObjectWidth = LastChild.GetComponent<SpriteRenderer>().bounds.extents.x - choke / 2;
 
             // When the view's right edge passes the last tile's right edge, the first tile moves
             // to the right end; sibling order keeps first and last matching position.

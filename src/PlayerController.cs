@@ -104,11 +104,11 @@ public class PlayerController : MonoBehaviour
             shouldslide = !shouldslide;
         }
 
-        // W only ends a crouch the player started; slideMovement restarts it while shouldslide or
-        // ForceSlide holds.
+        // W ends the crouch and the slide toggle; slideMovement restarts it while ForceSlide holds.
         if (Input.GetKeyDown(KeyCode.W) && iscrouching)
         {
             EndCrouch();
+            shouldslide = false;
         }
     }
 
@@ -286,13 +286,13 @@ public class PlayerController : MonoBehaviour
 
         Color rayc;
 
-        // Ray starts at the collider centre with no layer mask, so the player's own collider can
-        // be the hit.
-        RaycastHit2D hit = Physics2D.Raycast(boxCollider.bounds.center, Vector2.down, isgroundedheight);
+        // Ray starts at the collider centre and sees only groundlayer, so the player's own collider
+        // and a wall beside it are never the hit.
+        RaycastHit2D hit = Physics2D.Raycast(boxCollider.bounds.center, Vector2.down, isgroundedheight, groundlayer);
 
-        // Ground is when the hit collider itself touches groundlayer, not whether the hit object
-        // is on that layer.
-        if (hit.collider != null && hit.collider.IsTouchingLayers(groundlayer))
+        // Ground is when the ray meets groundlayer below the player and the player's collider
+        // touches groundlayer.
+        if (hit.collider != null && boxCollider.IsTouchingLayers(groundlayer))
         {
              rayc = Color.green;
             

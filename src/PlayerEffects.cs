@@ -49,10 +49,12 @@ public class PlayerEffects : MonoBehaviour
         }
         else if (dir.x < 0)
         {
+            SlashSprite.flipX = false;
             SlashSprite.transform.localEulerAngles = new Vector3(0, 0, 0);
         }
         else if (dir.x > 0)
         {
+            SlashSprite.flipX = false;
             SlashSprite.transform.localEulerAngles = new Vector3(0, 0, 180);
         }
 

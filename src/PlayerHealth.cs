@@ -25,9 +25,9 @@ public class PlayerHealth : MonoBehaviour
         {
             // Dir points from the player to the enemy, so it is negated to push the player away.
             rb.AddForce(-Dir * DamageRecoil, ForceMode2D.Impulse);
-            // Health 1 or below dies on the next hit regardless of damage; health can still drop
-            // below zero otherwise.
-            if (instadeath || CurrentHealth <= 1)
+            // Health 1 or below dies on the next hit regardless of damage, and so does a hit at
+            // least as large as the health left.
+            if (instadeath || CurrentHealth <= 1 || CurrentHealth <= amt)
                 Die();
             else
             {

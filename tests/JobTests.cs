@@ -33,6 +33,16 @@ public class JobTests
         Frames(1, KeyCode.Space);
         Assert.Equal(7, Body<PlayerController>().velocity.y);
         Assert.True(Find<PlayerEffects>().JumpParticle.isPlaying);
+
+        // Pressed against a wall on the ground layer in the air is not grounded.
+        GameObject wall = new GameObject("Wall") { layer = Level.GroundLayer };
+        wall.transform.position = new Vector3(3, 5, 0);
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(1, 10);
+        Place<PlayerController>(2, 5);
+        Body<PlayerController>().velocity = Vector2.zero;
+        Frames(5, KeyCode.D);
+        Frames(1, KeyCode.D, KeyCode.Space);
+        Assert.True(Body<PlayerController>().velocity.y < 0);
     }
 
     [Fact]
@@ -192,6 +202,13 @@ public class JobTests
         Assert.True(enemy.charging);
         Assert.Equal(Color.red, enemy.GetComponentInChildren<SpriteRenderer>().color);
         Assert.Equal(3 * (1 + 2 * 0.02f), Body<Enemy_base>().velocity.x, 3);
+
+        // Out of sight, where its ray meets nothing, it goes back to patrol once the charge ends.
+        enemy.speed = 1;
+        Place<PlayerController>(0, 1);
+        Frames(60);
+        Assert.False(enemy.charging);
+        Assert.Equal(Color.white, enemy.GetComponentInChildren<SpriteRenderer>().color);
     }
 
     [Fact]
@@ -210,6 +227,9 @@ public class JobTests
         Assert.False(enemy.canmove);
         Assert.True(enemy.GetComponent<Animator>().GetBool("Hurt"));
 
+        Frames(15);
+        Frames(1, KeyCode.J);
+        Assert.Equal(1, Find<EnemyHealth>().currenthealth);
         Frames(51);
         Assert.True(enemy.canmove);
         Assert.Equal(0, body.drag);

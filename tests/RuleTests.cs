@@ -106,6 +106,11 @@ public class RuleTests
         Frames(4);
         Assert.False(enemy.charging);
         Assert.False(enemy.canmove);
+
+        // Still in sight after the cooldown, it charges again.
+        Frames(60);
+        Assert.True(enemy.charging);
+        Assert.True(enemy.canmove);
     }
 
     [Fact]
@@ -143,6 +148,16 @@ public class RuleTests
             Frames(2);
         });
         Assert.Contains("Targethas died", log);
+        Assert.Contains("Enemyhas died", log);
+        Assert.Contains("Lost", log);
+
+        // A hit as large as the health left kills.
+        log = Log(() =>
+        {
+            Find<EnemyHealth>().TakeDamage(3, Vector2.right);
+            Find<PlayerHealth>().TakeDamage(3, Vector2.right);
+            Frames(2);
+        });
         Assert.Contains("Enemyhas died", log);
         Assert.Contains("Lost", log);
 

@@ -17,7 +17,8 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Engine.destroyQueue.Add(obj);
         public static GameObject Instantiate(GameObject original) => original.Copy();
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).persistent = true;
-        public static T FindObjectOfType<T>() where T : Object => Engine.objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.objects.SelectMany(o => o.components).OfType<T>().ToArray();
     }
 
     public class GameObject : Object

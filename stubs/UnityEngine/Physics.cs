@@ -90,14 +90,14 @@ namespace UnityEngine
         internal static List<Collider2D> Colliders() => Engine.objects.SelectMany(o => o.components.OfType<Collider2D>()).ToList();
 
         /// <summary>
-        /// The nearest collider, triggers too, that the ray meets within distance; a ray that starts
-        /// inside a collider hits it at distance 0.
+        /// The nearest collider on the mask's layers, triggers too, that the ray meets within distance;
+        /// a ray that starts inside a collider hits it at distance 0.
         /// </summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask = ~0)
         {
             Vector2 dir = direction.normalized;
             RaycastHit2D nearest = default;
-            foreach (Collider2D collider in Colliders())
+            foreach (Collider2D collider in Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
             {
                 Bounds b = collider.bounds;
                 float near = 0, far = distance;

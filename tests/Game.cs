@@ -29,6 +29,18 @@ static class Game
     public static void Place<T>(float x, float y) where T : Component => Find<T>().transform.position = new Vector3(x, y, 0);
 
     /// <summary>
+    /// Adds a box of this layer and size to the level at (x, y).
+    /// </summary>
+    public static BoxCollider2D Obstacle(int layer, float x, float y, Vector2 size)
+    {
+        GameObject obstacle = new GameObject("Obstacle") { layer = layer };
+        obstacle.transform.position = new Vector3(x, y, 0);
+        BoxCollider2D box = obstacle.AddComponent<BoxCollider2D>();
+        box.size = size;
+        return box;
+    }
+
+    /// <summary>
     /// What Debug.Log printed while play ran.
     /// </summary>
     public static string Log(System.Action play)

@@ -35,9 +35,7 @@ public class JobTests
         Assert.True(Find<PlayerEffects>().JumpParticle.isPlaying);
 
         // Pressed against a wall on the ground layer in the air is not grounded.
-        GameObject wall = new GameObject("Wall") { layer = Level.GroundLayer };
-        wall.transform.position = new Vector3(3, 5, 0);
-        wall.AddComponent<BoxCollider2D>().size = new Vector2(1, 10);
+        Obstacle(Level.GroundLayer, 3, 5, new Vector2(1, 10));
         Place<PlayerController>(2, 5);
         Body<PlayerController>().velocity = Vector2.zero;
         Frames(5, KeyCode.D);

@@ -75,11 +75,7 @@ public class RuleTests
     static bool TurnsAt(int layer, bool trigger, float height)
     {
         Load();
-        GameObject obstacle = new GameObject("Obstacle") { layer = layer };
-        obstacle.transform.position = new Vector3(45, height, 0);
-        BoxCollider2D box = obstacle.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(0.5f, 0.2f);
-        box.isTrigger = trigger;
+        Obstacle(layer, 45, height, new Vector2(0.5f, 0.2f)).isTrigger = trigger;
         Frames(40);
         return Find<Enemy_base>().transform.right.x < 0;
     }

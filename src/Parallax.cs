@@ -39,11 +39,11 @@ public class Parallax : MonoBehaviour
 
         // A spare copy is cloned from, so the new children are not copies of a parent already
         // holding children; it is destroyed after.
-        GameObject clone = Instantiate(obj) as GameObject;
+        GameObject clone = Instantiate(obj);
 
         for (int i = 0; i <= childsneeded; i++)
         {
-            GameObject c = Instantiate(clone) as GameObject;
+            GameObject c = Instantiate(clone);
 
             c.transform.SetParent(obj.transform);
             // Tiles start at world x 0, not at the layer's own x.

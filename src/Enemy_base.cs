@@ -12,7 +12,7 @@ public class Enemy_base : MonoBehaviour
     /// <summary>
     /// true means facing and moving right; Flip toggles it along with the rotation.
     /// </summary>
-    private bool LR = true;
+    private bool facingRight = true;
     public bool canmove = true;
     public float ChargeTime = 1;
     public float ChargeCooldowntime = 1;
@@ -29,7 +29,7 @@ public class Enemy_base : MonoBehaviour
     Vector2 LastKnownPlayerPos;
     Rigidbody2D rb;
     Vector2 Dir;
-    float _c_timer = 0;
+    float chargeTimer = 0;
     public bool charging = false;
     // Start is called before the first frame update
     void Start()
@@ -66,13 +66,13 @@ public class Enemy_base : MonoBehaviour
     void Patrol()
     {
         //reset charge values
-        _c_timer = 0;
+        chargeTimer = 0;
 
         //move forward
 
         if (canmove)
         {
-            if (LR)
+            if (facingRight)
             {
                 rb.velocity = new Vector2(1 * speed, rb.velocity.y);
             }
@@ -125,8 +125,8 @@ public class Enemy_base : MonoBehaviour
 
     void LookForPlayer()
     {
-        // Sight direction comes from LR, not from rotation, and must stay in step with Flip.
-        if (LR)
+        // Sight direction comes from facingRight, not from rotation, and must stay in step with Flip.
+        if (facingRight)
         {
             Dir = Vector2.right;
         }
@@ -164,11 +164,11 @@ public class Enemy_base : MonoBehaviour
         // The charge clock drives both the time limit and the speed curve, and runs only while the
         // enemy can move.
         if (canmove)
-            _c_timer = _c_timer + Time.deltaTime;
+            chargeTimer = chargeTimer + Time.deltaTime;
 
         // Running off an edge also ends a charge; since charging is cleared only inside
         // StopCharging, this can start several StopCharging coroutines.
-        if(_c_timer > ChargeTime || !IsGroundedRay())
+        if(chargeTimer > ChargeTime || !IsGroundedRay())
         {
             StartCoroutine("StopCharging", false);
             
@@ -176,11 +176,11 @@ public class Enemy_base : MonoBehaviour
 
         // Curve value multiplies speed: a curve value of 3 at 0.5 s with speed 2 gives 6 units per
         // second.
-        chargespeed = ChargeSpeedCurve.Evaluate(_c_timer);
+        chargespeed = ChargeSpeedCurve.Evaluate(chargeTimer);
 
         if (canmove)
         {
-            if (LR)
+            if (facingRight)
             {
                 rb.velocity = new Vector2(1 * chargespeed * speed, rb.velocity.y);
             }
@@ -199,7 +199,7 @@ public class Enemy_base : MonoBehaviour
     {
         // Restarts the charge clock, so a player still in sight is charged again after the
         // cooldown instead of stopping the charge every frame.
-        _c_timer = 0;
+        chargeTimer = 0;
         canmove = false;
         charging = false;
 
@@ -216,17 +216,17 @@ public class Enemy_base : MonoBehaviour
         // Movement is blocked for WaitTime after turning.
         canmove = false;
 
-        if (LR)
+        if (facingRight)
         {
             // Turns by rotating 180 degrees about Y rather than scaling, which also mirrors
             // transform.right for the wall ray.
             transform.eulerAngles = new Vector3(0, -180, 0);
-            LR = false;
+            facingRight = false;
         }
         else
         {
             transform.eulerAngles = new Vector3(0, 0, 0);
-            LR = true;
+            facingRight = true;
         }
         yield return new WaitForSeconds(WaitTime);
         canmove = true;

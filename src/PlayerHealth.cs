@@ -49,7 +49,7 @@ public class PlayerHealth : MonoBehaviour
     {
         if (collision != null && collision.gameObject.GetComponent<Enemy_base>() != null)
         {
-            TakeDamage(collision.gameObject.GetComponent<Enemy_base>().Dmg, new Vector2((collision.transform.position - transform.position).normalized.x, (collision.transform.position - transform.position).normalized.y));
+            TakeDamage(collision.gameObject.GetComponent<Enemy_base>().Dmg, (collision.transform.position - transform.position).normalized);
         }
     }
 

@@ -143,7 +143,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime => 0.02f;
+        public static float deltaTime => Physics2D.step;
     }
 
     public enum KeyCode { None = 0, Space, A, D, J, S, W, LeftShift, LeftArrow, RightArrow }

@@ -2,7 +2,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Rotation = System.Numerics.Quaternion;
+using Quaternion = System.Numerics.Quaternion;
 
 namespace UnityEngine
 {
@@ -117,7 +117,7 @@ namespace UnityEngine
         public Vector3 position
         {
             get => parent == null ? localPosition : parent.position + Turn(parent.rotation, localPosition);
-            set => localPosition = parent == null ? value : Turn(Rotation.Inverse(parent.rotation), value - parent.position);
+            set => localPosition = parent == null ? value : Turn(Quaternion.Inverse(parent.rotation), value - parent.position);
         }
 
         public Vector3 eulerAngles
@@ -128,17 +128,17 @@ namespace UnityEngine
 
         public Vector3 right => Turn(rotation, Vector3.right);
 
-        Rotation rotation
+        Quaternion rotation
         {
             get
             {
                 const float radians = System.MathF.PI / 180;
-                Rotation local = Rotation.CreateFromYawPitchRoll(localEulerAngles.y * radians, localEulerAngles.x * radians, localEulerAngles.z * radians);
+                Quaternion local = Quaternion.CreateFromYawPitchRoll(localEulerAngles.y * radians, localEulerAngles.x * radians, localEulerAngles.z * radians);
                 return parent == null ? local : parent.rotation * local;
             }
         }
 
-        static Vector3 Turn(Rotation rotation, Vector3 v)
+        static Vector3 Turn(Quaternion rotation, Vector3 v)
         {
             System.Numerics.Vector3 turned = System.Numerics.Vector3.Transform(new System.Numerics.Vector3(v.x, v.y, v.z), rotation);
             return new Vector3(turned.X, turned.Y, turned.Z);

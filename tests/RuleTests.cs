@@ -3,7 +3,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// The rules and branches that the jobs rest on.
+/// The rules and branches that the level's scripts rest on.
 /// </summary>
 public class RuleTests
 {
@@ -24,7 +24,7 @@ public class RuleTests
     public void Braking_IsHarderAgainstTheMotion_OnTheGroundAndInTheAir()
     {
         // One step of the example's PlayerDecelleration curve at speed v.
-        static float Decel(float v) => (20 + 10 * (v - 1) / 9) * 0.02f;
+        static float Decel(float v) => (20 + 10 * (v - 1) / 9) * Time.deltaTime;
         Assert.Equal(Decel(9), Braking(1), 3);
         Assert.Equal(0.08f + Decel(9 - 0.08f) * 1.5f, Braking(1, KeyCode.A), 3);
         Assert.Equal(Decel(9) * 2.5f, Braking(5, KeyCode.A), 3);
@@ -57,7 +57,7 @@ public class RuleTests
         Frames(1, KeyCode.Space);
         Frames(5);
         Frames(1, KeyCode.S, KeyCode.J);
-        Assert.Equal(300 * 0.02f, body.velocity.y, 3);
+        Assert.Equal(300 * Time.deltaTime, body.velocity.y, 3);
         Assert.True(combat.recoiled);
 
         Frames(6);

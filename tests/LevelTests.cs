@@ -3,9 +3,9 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// One test for each job of the level's scripts, played through the example's level.
+/// One test for each thing the level's scripts do, played through the example's level.
 /// </summary>
-public class JobTests
+public class LevelTests
 {
     [Fact]
     public void Run_PushesByTheCurve_FacesRight_AndBrakesWithDust()
@@ -14,7 +14,7 @@ public class JobTests
         Frames(2, KeyCode.D);
         Rigidbody2D body = Body<PlayerController>();
         PlayerEffects effects = Find<PlayerEffects>();
-        Assert.Equal(40 * 0.02f, body.velocity.x, 3);
+        Assert.Equal(40 * Time.deltaTime, body.velocity.x, 3);
         Assert.True(effects.playeranim.GetBool("Right"));
 
         Frames(40, KeyCode.D);
@@ -23,7 +23,7 @@ public class JobTests
         Frames(1);
         Assert.Equal(-speed, effects.StopParticle.startSpeed, 3);
         Assert.True(effects.StopParticle.isPlaying);
-        Assert.Equal(speed - (20 + 10 * (speed - 1) / 9) * 0.02f, body.velocity.x, 3);
+        Assert.Equal(speed - (20 + 10 * (speed - 1) / 9) * Time.deltaTime, body.velocity.x, 3);
     }
 
     [Fact]
@@ -199,7 +199,7 @@ public class JobTests
         Enemy_base enemy = Find<Enemy_base>();
         Assert.True(enemy.charging);
         Assert.Equal(Color.red, enemy.GetComponentInChildren<SpriteRenderer>().color);
-        Assert.Equal(3 * (1 + 2 * 0.02f), Body<Enemy_base>().velocity.x, 3);
+        Assert.Equal(3 * (1 + 2 * Time.deltaTime), Body<Enemy_base>().velocity.x, 3);
 
         // Out of sight, where its ray meets nothing, it goes back to patrol once the charge ends.
         enemy.speed = 1;

@@ -33,7 +33,7 @@ namespace UnityEngine
         /// Whether this collider touches a solid collider of another object on one of the mask's layers.
         /// </summary>
         public bool IsTouchingLayers(int layerMask) =>
-            Physics2D.Colliders().Any(c => !c.isTrigger && c.gameObject != gameObject && (layerMask & 1 << c.gameObject.layer) != 0 && Physics2D.Touch(this, c));
+            Physics2D.Colliders(layerMask).Any(c => !c.isTrigger && c.gameObject != gameObject && Physics2D.Touch(this, c));
     }
 
     public class BoxCollider2D : Collider2D
@@ -88,6 +88,7 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> overlaps = new HashSet<(Collider2D, Collider2D)>();
 
         internal static List<Collider2D> Colliders() => Engine.objects.SelectMany(o => o.components.OfType<Collider2D>()).ToList();
+        internal static IEnumerable<Collider2D> Colliders(int layerMask) => Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0);
 
         /// <summary>
         /// The nearest collider on the mask's layers, triggers too, that the ray meets within distance;
@@ -97,7 +98,7 @@ namespace UnityEngine
         {
             Vector2 dir = direction.normalized;
             RaycastHit2D nearest = default;
-            foreach (Collider2D collider in Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
+            foreach (Collider2D collider in Colliders(layerMask))
             {
                 Bounds b = collider.bounds;
                 float near = 0, far = distance;
